@@ -12,6 +12,7 @@ public class script_inputblocker : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		bspanel = GetComponent<UIBistateInteractivePanel>();
+		bspanel.AddTempTransitionDelegate(TransitionComplete);
 	}
 	
 	// Update is called once per frame
@@ -24,6 +25,8 @@ public class script_inputblocker : MonoBehaviour {
 	}
 
 	void TransitionComplete(UIPanelBase panel, EZTransition transition) {
+		// The panel forgets a temporary delegate once it is called, so it is handed on again.
+		panel.AddTempTransitionDelegate(TransitionComplete);
 		if(bspanel.State == UIBistateInteractivePanel.STATE.OPEN) {
 			background.gameObject.active = true;
 		} else {

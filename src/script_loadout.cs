@@ -35,7 +35,7 @@ public class script_loadout : MonoBehaviour {
 	public void ListItemSelected() {
 		int itemSlot = GetOpenSlot();
 		if(itemSlot != -1) {
-			
+			selectedItems[itemSlot] = itemList.GetComponent<UIScrollList>().SelectedItem.Index;
 		}
 	}
 	
