@@ -105,15 +105,18 @@ public class script_friendsLeaderboard : script_leaderboard {
 	
 	/// <summary>
 	/// Slot 0 is always the top score, and the rest follow a window around the user. With
-	/// numEntries 5 and userRank 8, the indexes are 6..9, shown as ranks 7..10.
+	/// numEntries 5 and userRank 8, the indexes are 6..9, shown as ranks 7..10. The window starts no
+	/// later than the last numEntries - 1 scores, so a user among the last friends sees a window that
+	/// ends on the last score: with five scores and the user last, ranks 2..5.
 	/// </summary>
 	private int[] GetRanksToDisplay(int userRank) {
 		int[] retVal = new int[Mathf.Min(numEntries, leaderboard.scores.Length)];
 		retVal[0] = 0;
 		
 		int numRanksGettingFriend = ((numEntries - 1) / 2);
+		int startIndex = Mathf.Min(userRank - numRanksGettingFriend, leaderboard.scores.Length - (numEntries - 1));
 		for(int i = 0; i < numEntries-1; i++) {
-			retVal[i+1] = userRank - numRanksGettingFriend + i;
+			retVal[i+1] = startIndex + i;
 		}
 		
 		return(retVal);
