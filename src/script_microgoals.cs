@@ -486,7 +486,7 @@ public class script_microgoals
 		int nextLockedWeapon = unlockManager.GetNextLockedWeapon();
 
 		// No more locked weapons, so make sure this goal references an unlocked weapon
-		if (nextLockedWeapon == -1 || nextLockedWeapon >= this.restriction)
+		if (nextLockedWeapon == -1 || nextLockedWeapon > this.restriction)
 		{
 			return true;
 		}
