@@ -73,12 +73,12 @@ public class script_farmProps : MonoBehaviour {
 		GameObject propToSpawn = propPool[propCount];
 		
 		float randomHorizontalSpawn = Random.Range(-horizontalSpawnRange, horizontalSpawnRange);
-		float randomDepthSpawn = Random.Range(depthSpawnRange, depthSpawnRange);
+		float randomDepthSpawn = Random.Range(-depthSpawnRange, depthSpawnRange);
 
 		
 		Vector3 propVector3;
-		// Places the prop about 500 units ahead of the camera, within ±horizontalSpawnRange of it
-		// sideways.
+		// Places the prop 500 ±depthSpawnRange units ahead of the camera, within ±horizontalSpawnRange
+		// of it sideways.
 		propVector3 = new Vector3(cameraMove.transform.position.x + randomHorizontalSpawn, 0f, cameraMove.transform.position.z + 500f + randomDepthSpawn);
 		
 		propToSpawn.transform.position = propVector3;

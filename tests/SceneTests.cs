@@ -29,7 +29,7 @@ public class SceneTests {
 				Engine.Step(0.1f);
 			}
 			Vector3 p = props.propPool[prop].transform.position;
-			Assert.Equal(cam.transform.position.z + 520, p.z, 3);
+			Assert.InRange(p.z - cam.transform.position.z, 480, 520);
 			Assert.InRange(p.x, -10, 10);
 			Assert.False(props.CanSpawnHere(p.z + 5));
 			Assert.True(props.CanSpawnHere(p.z + 10));
