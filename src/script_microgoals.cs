@@ -518,19 +518,13 @@ public class script_microgoals
 		this.extraData = this.tracker.DaysPlayedConsecutively;
 	}
 
-	private string GetWeaponId(int index)
+	private string GetWeaponName(int index)
 	{
-		StringTable greyBox = IntoTheDead.GetInstance().strings;
-
-		string WeaponId = DataLoader<WeaponData.Data, WeaponData>.Instance.Info[index].MenuData.TitleName;
-		
-		return WeaponId.Localize();
+		return DataLoader<WeaponData.Data, WeaponData>.Instance.Info[index].MenuData.TitleName.Localize();
 	}
 
-	private string GetAreaID(int index, bool singular)
+	private string GetAreaName(int index, bool singular)
 	{
-		StringTable greyBox = IntoTheDead.GetInstance().strings;
-
 		// Example key "MG_AREA_NAME_1_SINGULAR" when singular is set.
 		string areaId = "MG_AREA_NAME_" + index;
 
@@ -542,33 +536,31 @@ public class script_microgoals
 
 	private string CreateDisplayName()
 	{
-		StringTable greyBox = IntoTheDead.GetInstance().strings;
-
 		string desiredGoal = "MG_" + this.goal.ToString();
 		string specificGoal = desiredGoal + "_" + this.target.ToString();
 
 		// Try and get the target specific goal
 		string localisedName = specificGoal.Localize();
-		string name = string.Empty;
+		string displayName;
 
 		// If the targeted goal doesn't return as the default, then a special string definition exists
 		if (localisedName != specificGoal)
-			name = localisedName;
+			displayName = localisedName;
 		// Otherwise get the general goal
 		else
-			name = desiredGoal.Localize();
+			displayName = desiredGoal.Localize();
 
 		// Fill out common variables
-		name = name.Replace("{TARGET}", this.target.FormatInterger());
-		name = name.Replace("{RESTRICTION}", this.restriction.FormatInterger());
+		displayName = displayName.Replace("{TARGET}", this.target.FormatInterger());
+		displayName = displayName.Replace("{RESTRICTION}", this.restriction.FormatInterger());
 
-		if (name.Contains("{WEAPON}"))
-			name = name.Replace("{WEAPON}", this.GetWeaponId(this.restriction));
+		if (displayName.Contains("{WEAPON}"))
+			displayName = displayName.Replace("{WEAPON}", this.GetWeaponName(this.restriction));
 
-		if (name.Contains("{AREA}"))
-			name = name.Replace("{AREA}", this.GetAreaID(this.restriction, this.target == 1));
+		if (displayName.Contains("{AREA}"))
+			displayName = displayName.Replace("{AREA}", this.GetAreaName(this.restriction, this.target == 1));
 
 
-		return name;
+		return displayName;
 	}
 }
