@@ -6,7 +6,7 @@ public class SceneTests {
 	static script_farmProps FarmProps(GameObject cam, GameObject syncables) {
 		script_farmProps props = new GameObject("FarmProps").AddComponent<script_farmProps>();
 		props.cameraMove = cam;
-		props.UniquePropSpawnDistances = new[] { 10, 20 };
+		props.UniquePropSpawnDistances = new[] { 10, 100 };
 		props.propPool = new GameObject[3];
 		props.parentForSyncables = syncables;
 		return props;
