@@ -126,33 +126,33 @@ public class script_microgoals
 
 	public void Save(int index)
 	{
-		string key = "Goal_" + index + "_Progress";
-		string key2 = "Goal_" + index + "_Achieved";
-		string key3 = "Goal_" + index + "_ExtraData";
-		PlayerProfile.SetIntUnsafe(key, this.progress);
+		string progressKey = "Goal_" + index + "_Progress";
+		string achievedKey = "Goal_" + index + "_Achieved";
+		string extraDataKey = "Goal_" + index + "_ExtraData";
+		PlayerProfile.SetIntUnsafe(progressKey, this.progress);
 		// From here on, previous is the base that cumulative checks add the current run's counters
 		// to, so saving mid-run while those counters still hold the run's values would count them
 		// twice.
 		this.previous = this.progress;
-		PlayerProfile.SetIntUnsafe(key2, (!this.achieved) ? 0 : 1);
+		PlayerProfile.SetIntUnsafe(achievedKey, this.achieved ? 1 : 0);
 		this.previouslyAchieved = this.achieved;
-		PlayerProfile.SetIntUnsafe(key3, this.extraData);
+		PlayerProfile.SetIntUnsafe(extraDataKey, this.extraData);
 	}
 
 	public bool Load(int index)
 	{
-		string key = "Goal_" + index + "_Progress";
-		string key2 = "Goal_" + index + "_Achieved";
-		string key3 = "Goal_" + index + "_ExtraData";
+		string progressKey = "Goal_" + index + "_Progress";
+		string achievedKey = "Goal_" + index + "_Achieved";
+		string extraDataKey = "Goal_" + index + "_ExtraData";
 		// Returns false only when none of the three keys exist; any one key is enough to load all
 		// three values.
-		if (!PlayerProfile.HasKey(key) && !PlayerProfile.HasKey(key2) && !PlayerProfile.HasKey(key3))
+		if (!PlayerProfile.HasKey(progressKey) && !PlayerProfile.HasKey(achievedKey) && !PlayerProfile.HasKey(extraDataKey))
 			return false;
-		this.progress = PlayerProfile.GetIntUnsafe(key);
+		this.progress = PlayerProfile.GetIntUnsafe(progressKey);
 		this.previous = this.progress;
-		this.achieved = (PlayerProfile.GetIntUnsafe(key2) > 0);
+		this.achieved = (PlayerProfile.GetIntUnsafe(achievedKey) > 0);
 		this.previouslyAchieved = this.achieved;
-		this.extraData = PlayerProfile.GetIntUnsafe(key3);
+		this.extraData = PlayerProfile.GetIntUnsafe(extraDataKey);
 		return true;
 	}
 
@@ -160,16 +160,16 @@ public class script_microgoals
 	{
 		// These keys use the goal name with no underscores, a separate scheme from Save and Load,
 		// so values written by Save are not found here.
-		string key = "Goal" + this.name + "Progress";
-		string key2 = "Goal" + this.name + "Achieved";
-		string key3 = "Goal" + this.name + "ExtraData";
-		if (!PlayerProfile.HasKey(key) && !PlayerProfile.HasKey(key2) && !PlayerProfile.HasKey(key3))
+		string progressKey = "Goal" + this.name + "Progress";
+		string achievedKey = "Goal" + this.name + "Achieved";
+		string extraDataKey = "Goal" + this.name + "ExtraData";
+		if (!PlayerProfile.HasKey(progressKey) && !PlayerProfile.HasKey(achievedKey) && !PlayerProfile.HasKey(extraDataKey))
 			return false;
-		this.progress = PlayerProfile.GetIntUnsafe(key);
+		this.progress = PlayerProfile.GetIntUnsafe(progressKey);
 		this.previous = this.progress;
-		this.achieved = (PlayerProfile.GetIntUnsafe(key2) > 0);
+		this.achieved = (PlayerProfile.GetIntUnsafe(achievedKey) > 0);
 		this.previouslyAchieved = this.achieved;
-		this.extraData = PlayerProfile.GetIntUnsafe(key3);
+		this.extraData = PlayerProfile.GetIntUnsafe(extraDataKey);
 		return true;
 	}
 
@@ -420,13 +420,13 @@ public class script_microgoals
 	{
 		script_perkManager perkManager = IntoTheDead.Instance.perkManager;
 
-		int numPerksUnlocked = perkManager.NumPerksActive(true);
+		int numPerksActive = perkManager.NumPerksActive(true);
 
 		// Progress is set only once the target is met; below it, the stored value stays as it was.
-		if (numPerksUnlocked >= target)
+		if (numPerksActive >= target)
 			this.progress = target;
 		
-		return numPerksUnlocked >= target;
+		return numPerksActive >= target;
 	}
 
 	private bool CheckStoreVisited()
