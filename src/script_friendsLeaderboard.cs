@@ -113,8 +113,8 @@ public class script_friendsLeaderboard : script_leaderboard {
 		int[] retVal = new int[Mathf.Min(numEntries, leaderboard.scores.Length)];
 		retVal[0] = 0;
 		
-		int numRanksGettingFriend = ((numEntries - 1) / 2);
-		int startIndex = Mathf.Min(userRank - numRanksGettingFriend, leaderboard.scores.Length - (numEntries - 1));
+		int numRanksAboveUser = ((numEntries - 1) / 2);
+		int startIndex = Mathf.Min(userRank - numRanksAboveUser, leaderboard.scores.Length - (numEntries - 1));
 		for(int i = 0; i < numEntries-1; i++) {
 			retVal[i+1] = startIndex + i;
 		}

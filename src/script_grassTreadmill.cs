@@ -47,7 +47,7 @@ public class script_grassTreadmill : script_restartable {
 
 	private void DisableUnusedGrassPlanes() {
 		// disable the unused grasses
-		int childCount = (int)transform.GetChildCount();
+		int childCount = transform.GetChildCount();
 
 		for(int i = maxPlanes; i < childCount; i++) {
 

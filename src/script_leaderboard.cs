@@ -238,8 +238,8 @@ public class script_leaderboard {
 	/// </summary>
 	private Range GetSurroundingRange(int userRank, uint maxRank) {
 		Range r;
-		int numRanksGettingFriend = ((numEntries - 1) / 2);
-		int startRank = userRank - numRanksGettingFriend;
+		int numRanksAboveUser = ((numEntries - 1) / 2);
+		int startRank = userRank - numRanksAboveUser;
 		r.from = startRank;
 		r.count = numEntries - 1;
 		
